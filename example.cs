@@ -1,5 +1,4 @@
 #:project Scripts.csproj
-// The engine's part: a scene of the scripts, 4 s of frames, and what they did.
 using System;
 using PathologicalGames;
 using UnityEngine;

@@ -137,7 +137,6 @@ public struct Quaternion
 	public static Vector3 operator *(Quaternion r, Vector3 a) => new(N.Vector3.Transform(a.v, r.q));
 }
 
-// The frame loop: the host calls Frame once a frame.
 public static class Engine
 {
 	internal static List<GameObject> scene = new();

@@ -39,6 +39,9 @@ public class ScriptsTests
 		Assert.Equal(0.5f, renderer.material.color.a, 0.03f);
 		Run(1.6f);
 		Assert.Equal(1, renderer.material.color.a);
+		renderer.material.color = default;
+		Run(1);
+		Assert.Equal(0, renderer.material.color.a);
 	}
 
 	[Fact]

@@ -18,7 +18,7 @@ public class FadeIn : MonoBehaviour
         gameObject.renderer.material.color = color;
     }
 
-    public virtual void Update()
+    public virtual void Start()
     {
         StartCoroutine(Fade(3f, 1f));
     }
